@@ -13,6 +13,7 @@ namespace Global
 		// Base starting rules
 		public const int START_COINS = 20;
 		public const int START_POWER_LEVEL_NUM = 10;
+		public const int START_STOCK_CARDS = 20;
 
 		public const int POWER_LEVEL_COIN_REWARD_FACTOR = 3;
 		public const int POWER_LEVEL_COIN_REWARD_AMOUNT = 1;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
-using Cards;
 using Main;
 
 namespace Main {	

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Cards;
 
 //this class fires ON SCENE START and starts up the Controller
 namespace Main {

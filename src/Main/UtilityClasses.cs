@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Cards;
 
 namespace Main {
 	public class BurstData { 

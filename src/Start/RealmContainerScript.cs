@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace Start {
     public class RealmContainerScript : MonoBehaviour {
-        private Model _globalModel;
+        private Global.Model _globalModel;
         private Controller _controller;
         private GridSquareSprite[] _gridButtons;
         private float _maxScroll = 19;
@@ -32,7 +32,7 @@ namespace Start {
 
         // Use this for initialization
         private void Start() {
-            _globalModel = Model.getInstance();
+            _globalModel = Global.Model.getInstance();
             _controller = Controller.getInstance();
         }
 

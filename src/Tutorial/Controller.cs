@@ -15,7 +15,7 @@ namespace Tutorial
 
         private static Controller _instance = null;
         
-        private Model _globalModel;
+        private Global.Model _globalModel;
         private Global.Controller _globalController;
 
         private GameObject _card01;
