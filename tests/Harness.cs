@@ -15,10 +15,11 @@ namespace Tests
 	{
 		public static string prefsFolder;
 		public static List<string> exceptions = new List<string>();
+		public static List<string> logs = new List<string>();
 
 		static Harness()
 		{
-			Application.logMessageReceived += (message, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(message + stackTrace); };
+			Application.logMessageReceived += (message, stackTrace, type) => { logs.Add(message); if (type == LogType.Exception) exceptions.Add(message + stackTrace); };
 		}
 
 		/// <summary>A fresh player: no objects, no time, the given prefs folder (a new one by default).</summary>
@@ -26,6 +27,7 @@ namespace Tests
 		{
 			Engine.reset();
 			exceptions.Clear();
+			logs.Clear();
 			Debug.toConsole = false;
 			Advertisement.setTestAnswer(true, ShowResult.Finished);
 			prefsFolder = folder ?? Directory.CreateTempSubdirectory("prefs").FullName;
