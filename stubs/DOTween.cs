@@ -10,7 +10,7 @@ namespace DG.Tweening
 {
 	public delegate void TweenCallback();
 
-	public enum Ease { Unset, Linear, OutQuad, OutQuart, OutBack }
+	public enum Ease { Linear, OutQuad, OutQuart, OutBack }
 	public enum LoopType { Restart, Yoyo, Incremental }
 	public enum UpdateType { Normal, Late, Fixed, Manual }
 	public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }

@@ -27,30 +27,17 @@ namespace Global
 		public int tableauLength { get { return _tableau.Count; } }
 		public bool isFinished { get { return _isFinished; } set { _isFinished = value; } }
 
-		public int boardWidth
-		{
-			get
-			{
-				int width = 0;
-				foreach (Vector3 v in _tableau)
-				{
-					width = System.Math.Max(width, (int)v.x + 1);
-				}
-				return width;
-			}
-		}
+		public int boardWidth { get { return extent(true); } }
+		public int boardHeight { get { return extent(false); } }
 
-		public int boardHeight
+		private int extent(bool isWidth)
 		{
-			get
+			int size = 0;
+			foreach (Vector3 v in _tableau)
 			{
-				int height = 0;
-				foreach (Vector3 v in _tableau)
-				{
-					height = System.Math.Max(height, (int)v.y + 1);
-				}
-				return height;
+				size = System.Math.Max(size, (int)(isWidth ? v.x : v.y) + 1);
 			}
+			return size;
 		}
 	}
 }

@@ -124,9 +124,9 @@ namespace UnityEngine
 		}
 	}
 
-	public enum EventType { MouseDown, MouseUp, MouseMove, MouseDrag, KeyDown, KeyUp, Repaint, Layout }
+	public enum EventType { KeyDown, KeyUp }
 
-	public enum KeyCode { None, Backspace, Tab, Return, Escape, Space }
+	public enum KeyCode { None, Escape }
 
 	public class Event
 	{
@@ -143,7 +143,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 5;
 
 		/// <summary>The first active, enabled camera in the scene.</summary>
@@ -170,7 +169,6 @@ namespace UnityEngine
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite { get; set; }
-		public Color color { get; set; } = Color.white;
 
 		/// <summary>The sprite's size times the object's world scale.</summary>
 		public override Bounds bounds

@@ -17,7 +17,6 @@ namespace UnityEngine.Events
 		private readonly List<Delegate> _listeners = new List<Delegate>();
 
 		protected void add(Delegate d) { _listeners.Add(d); }
-		protected void remove(Delegate d) { _listeners.Remove(d); }
 
 		internal void invokeFrom(Component sender, params object[] args)
 		{
@@ -47,21 +46,18 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { add(call); }
-		public void RemoveListener(UnityAction call) { remove(call); }
 		public void Invoke() { invokeFrom(null); }
 	}
 
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { add(call); }
-		public void RemoveListener(UnityAction<T0> call) { remove(call); }
 		public void Invoke(T0 arg0) { invokeFrom(null, arg0); }
 	}
 
 	public class UnityEvent<T0, T1> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0, T1> call) { add(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { remove(call); }
 		public void Invoke(T0 arg0, T1 arg1) { invokeFrom(null, arg0, arg1); }
 	}
 }

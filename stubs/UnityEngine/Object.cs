@@ -3,7 +3,6 @@
 // tree, with the lifecycle that the Engine class runs frame by frame.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -31,7 +30,6 @@ namespace UnityEngine
 		public override string ToString() { return name; }
 
 		public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null, false, Vector3.zero); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false, Vector3.zero); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return Instantiate(original, null, true, position); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return Instantiate(original, parent, true, position); }
 
@@ -70,8 +68,6 @@ namespace UnityEngine
 
 		public Transform transform { get; private set; }
 		public GameObject gameObject { get { return this; } }
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name, params Type[] components)
 		{
@@ -159,16 +155,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// <summary>Calls the named method on every component of this object that has it.</summary>
-		public void SendMessage(string methodName, object value = null)
-		{
-			foreach (Component c in _components.ToArray())
-			{
-				MethodInfo m = Engine.findMethod(c.GetType(), methodName, value == null ? 0 : 1);
-				if (m != null) Engine.call(c, m, value == null ? new object[0] : new[] { value });
-			}
-		}
-
 		internal GameObject cloneTree(Transform parent)
 		{
 			GameObject copy = new GameObject(name, false);
@@ -228,7 +214,7 @@ namespace UnityEngine
 		public Vector3 localPosition { get; set; }
 		public Vector3 localScale { get; set; } = Vector3.one;
 
-		public Transform parent { get { return _parent; } set { SetParent(value); } }
+		public Transform parent { get { return _parent; } }
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
 		public int childCount { get { return _children.Count; } }
 		public Transform GetChild(int index) { return _children[index]; }
@@ -249,8 +235,6 @@ namespace UnityEngine
 				localPosition = new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
 			}
 		}
-
-		public void SetParent(Transform p) { SetParent(p, true); }
 
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
@@ -281,8 +265,6 @@ namespace UnityEngine
 			list.Remove(this);
 			list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
 		}
-
-		public int GetSiblingIndex() { return _parent == null ? 0 : _parent._children.IndexOf(this); }
 
 		/// <summary>Finds a child by name, or by a path of names separated by '/'.</summary>
 		public Transform Find(string path)
