@@ -22,20 +22,23 @@ namespace Host
 			string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) return "";
 			string result = "";
+			float number = 0;
+			bool hasNumber = words.Length > 1 && float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out number);
 			switch (words[0])
 			{
 				case "tap":
-					if (words.Length < 2 || !Engine.tap(find(words[1]))) result = "nothing to tap: " + line + "\n";
+					if (words.Length != 2 || !Engine.tap(find(words[1]))) result = "nothing to tap: " + line + "\n";
 					break;
 				case "drag":
-					if (words.Length < 3 || !Engine.drag(find(words[1]), float.Parse(words[2], CultureInfo.InvariantCulture))) result = "nothing to drag: " + line + "\n";
+					if (words.Length != 3 || !hasNumber || !Engine.drag(find(words[1]), number)) result = "nothing to drag: " + line + "\n";
 					break;
 				case "key":
 					if (words.Length == 2 && words[1] == "escape") Engine.key(KeyCode.Escape);
 					else result = "unknown key: " + line + "\n";
 					break;
 				case "wait":
-					Engine.runFor(float.Parse(words[1], CultureInfo.InvariantCulture));
+					if (words.Length != 2 || !hasNumber) return HELP + "\n";
+					Engine.runFor(number);
 					break;
 				case "show":
 					return show();
