@@ -40,13 +40,7 @@ namespace DG.Tweening
 				dt = -delay;
 				delay = 0;
 			}
-			if (!started)
-			{
-				started = true;
-				if (!isFrom && getter != null) startValue = getter();
-				if (isRelative) endValue = startValue + endValue;
-				call(onStart);
-			}
+			startUp();
 			elapsed += dt;
 			bool done = loops >= 0 && elapsed >= duration * loops;
 			if (duration <= 0) apply(1);
@@ -65,10 +59,20 @@ namespace DG.Tweening
 		internal void complete()
 		{
 			if (!active || loops < 0) return;
-			if (!started) { started = true; if (!isFrom && getter != null) startValue = getter(); call(onStart); }
+			startUp();
 			active = false;
 			apply(loopType == LoopType.Yoyo && loops % 2 == 0 ? 0 : 1);
 			call(onComplete);
+		}
+
+		/// <summary>At the first update after the delay: reads where the value starts, then OnStart.</summary>
+		private void startUp()
+		{
+			if (started) return;
+			started = true;
+			if (!isFrom && getter != null) startValue = getter();
+			if (isRelative) endValue = startValue + endValue;
+			call(onStart);
 		}
 
 		private void apply(float t)

@@ -216,7 +216,7 @@ namespace UnityEngine
 				Event.current = new Event { keyCode = code, type = type };
 				foreach (MonoBehaviour mb in _behaviours.ToArray())
 				{
-					if (mb._awoken && isLive(mb)) { MethodInfo m = findMethod(mb.GetType(), "OnGUI", 0); if (m != null) call(mb, m, new object[0]); }
+					if (mb._awoken && isLive(mb)) invoke(mb, "OnGUI");
 				}
 			}
 		}
