@@ -195,10 +195,18 @@ namespace Global
 
 		// -- ALERTS --
 
-		public void showGenericAlert(string message, AlertGeneric.CallbackDelegate callback)
+		/// <summary>
+		/// Tells the scene an alert covers it (its callback says when it goes), then shows it.
+		/// </summary>
+		private void showGlobalAlert(string eventName, System.Object data = null, System.Object data2 = null)
 		{
 			_sceneController.globalAlertAdded();
-			EventManager.getInstance().triggerEvent(GlobalEvent.SHOW_GENERIC_ALERT, message, callback);
+			EventManager.getInstance().triggerEvent(eventName, data, data2);
+		}
+
+		public void showGenericAlert(string message, AlertGeneric.CallbackDelegate callback)
+		{
+			showGlobalAlert(GlobalEvent.SHOW_GENERIC_ALERT, message, callback);
 		}
 
 		/// <summary>
@@ -209,8 +217,7 @@ namespace Global
 			string message = messageNum == 0
 				? "Hi, I'm Fox!\n\nClear the board by playing cards one higher or one lower than the face-up card.\n\nLet's try it."
 				: "Well done, you cleared the board!\n\nNow pick a level and play.";
-			_sceneController.globalAlertAdded();
-			EventManager.getInstance().triggerEvent(GlobalEvent.SHOW_FOX_ALERT, message, callback);
+			showGlobalAlert(GlobalEvent.SHOW_FOX_ALERT, message, callback);
 		}
 
 		/// <summary>
@@ -223,8 +230,7 @@ namespace Global
 				return;
 			}
 			_foxHintsShown.Add(hintNum);
-			_sceneController.globalAlertAdded();
-			EventManager.getInstance().triggerEvent(GlobalEvent.SHOW_FOX_ALERT, "Tap a square to play its level.\n\nFinished levels fill in. Swipe for more levels!", null);
+			showGlobalAlert(GlobalEvent.SHOW_FOX_ALERT, "Tap a square to play its level.\n\nFinished levels fill in. Swipe for more levels!", null);
 		}
 
 		public void showNotification(string message, bool offsetUp = false)
@@ -234,8 +240,7 @@ namespace Global
 
 		public void showRateMe()
 		{
-			_sceneController.globalAlertAdded();
-			EventManager.getInstance().triggerEvent(GlobalEvent.SHOW_RATE_ME_ALERT);
+			showGlobalAlert(GlobalEvent.SHOW_RATE_ME_ALERT);
 		}
 
 		/// <summary>
@@ -243,14 +248,12 @@ namespace Global
 		/// </summary>
 		public void menuClick()
 		{
-			_sceneController.globalAlertAdded();
-			EventManager.getInstance().triggerEvent(GlobalEvent.SHOW_MENU, _sceneController is Main.Controller);
+			showGlobalAlert(GlobalEvent.SHOW_MENU, _sceneController is Main.Controller);
 		}
 
 		private void showSettings()
 		{
-			_sceneController.globalAlertAdded();
-			EventManager.getInstance().triggerEvent(GlobalEvent.SHOW_SETTINGS);
+			showGlobalAlert(GlobalEvent.SHOW_SETTINGS);
 		}
 
 		// -- ALERT CALLBACKS --
