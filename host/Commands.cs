@@ -16,8 +16,43 @@ namespace Host
 	{
 		public const string HELP = "commands: tap NAME|ID, drag NAME|ID DX, key escape, wait SECONDS, show";
 
-		/// <summary>Runs one command line and returns what it prints.</summary>
+		/// <summary>Runs one command line and returns what it prints, then the texts that came and went.</summary>
 		public static string run(string line)
+		{
+			string result = "";
+			string shown = passing(() => result = perform(line));
+			return result + shown;
+		}
+
+		/// <summary>
+		/// Runs the action and returns a "shown:" line for each text that appeared on an object new
+		/// since its start and is destroyed by its end, named after the outermost object destroyed.
+		/// </summary>
+		public static string passing(Action action)
+		{
+			HashSet<GameObject> before = new HashSet<GameObject>(active());
+			Dictionary<Text, string> shown = new Dictionary<Text, string>();
+			Engine.frameEnded = () => {
+				foreach (GameObject go in active())
+				{
+					Text text = go.GetComponent<Text>();
+					if (!before.Contains(go) && text != null && text.text.Length > 0) shown[text] = text.text.Replace("\n", "\\n");
+				}
+			};
+			try { action(); }
+			finally { Engine.frameEnded = null; }
+			StringBuilder sb = new StringBuilder();
+			foreach (var pair in shown)
+			{
+				if (pair.Key) continue;
+				Transform top = pair.Key.transform;
+				while (top.parent is Transform parent && !parent.gameObject) top = parent;
+				sb.Append("shown: ").Append(top.gameObject.name).Append(" \"").Append(pair.Value).Append("\"\n");
+			}
+			return sb.ToString();
+		}
+
+		private static string perform(string line)
 		{
 			string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) return "";

@@ -31,8 +31,7 @@ namespace Host
 			}
 
 			Console.WriteLine(Commands.HELP);
-			Scenes.launch();
-			Engine.settle();
+			Console.Write(Commands.passing(() => { Scenes.launch(); Engine.settle(); }));
 			string line;
 			while ((line = Console.ReadLine()) != null)
 			{

@@ -79,8 +79,10 @@ namespace Tests
 			Assert.Equal(0, model.hasSound);
 			Harness.run("tap MusicToggle");
 			Assert.False(music.isPlaying);
+			Assert.Equal("sound stopped: theme", Harness.logs[^1]);
 			Harness.run("tap MusicToggle");
 			Assert.True(music.isPlaying);
+			Assert.Equal("sound: theme", Harness.logs[^1]);
 			Harness.run("tap MusicToggle", "key escape");
 			Assert.Null(Harness.find("SettingsAlertContainer(Clone)"));
 

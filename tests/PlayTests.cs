@@ -176,7 +176,7 @@ namespace Tests
 			Harness.run("tap SalvageButton");
 			Assert.Equal(0f, Time.timeScale);
 			Assert.Equal("+5 Cards", Harness.text("VideoText"));
-			Harness.run("tap VideoButton");
+			Assert.Equal("shown: NotificationPopup(Clone) \"5 extra cards added.\"\n", Harness.run("tap VideoButton"));
 			Assert.Equal(5, globalModel.stockCardsRemaining);
 			Assert.Equal(1, globalModel.videoCount);
 			Assert.Equal(1f, Time.timeScale);

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's services and built-in components: Time, Screen, Application,
 // Debug, PlayerPrefs (kept in a file), Event and keys, Social (logs), Camera, renderers, Sprite,
-// audio and particles.
+// audio (a speaker that logs each clip it starts and stops) and particles.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -210,8 +210,11 @@ namespace UnityEngine
 		/// <summary>True from Play until the clip's length has passed (for ever when looping) or Stop.</summary>
 		public bool isPlaying { get { return _playing && clip != null && (loop || Time.unscaledTime < _startedAt + clip.length); } }
 
-		public void Play() { _playing = true; _startedAt = Time.unscaledTime; }
-		public void Stop() { _playing = false; }
+		/// <summary>Starts the clip; the speaker logs "sound: NAME".</summary>
+		public void Play() { _playing = true; _startedAt = Time.unscaledTime; if (clip != null) Debug.Log("sound: " + clip.name); }
+
+		/// <summary>Stops; a source that was playing logs "sound stopped: NAME".</summary>
+		public void Stop() { if (isPlaying) Debug.Log("sound stopped: " + clip.name); _playing = false; }
 	}
 
 	public class ParticleSystem : Component

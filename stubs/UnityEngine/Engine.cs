@@ -22,6 +22,9 @@ namespace UnityEngine
 		/// <summary>Game time that one frame advances, in seconds.</summary>
 		public static float frameStep = 1f / 30f;
 
+		/// <summary>Called at the end of each frame, before its destruction, when set (the host looks at the screen).</summary>
+		public static Action frameEnded;
+
 		/// <summary>The active scene objects, in creation order.</summary>
 		public static List<GameObject> roots { get { return new List<GameObject>(_roots); } }
 
@@ -100,6 +103,7 @@ namespace UnityEngine
 				if (mb._started && isLive(mb)) invoke(mb, "Update");
 			}
 			DG.Tweening.DOTween.update(Time.deltaTime, Time.unscaledDeltaTime);
+			frameEnded?.Invoke();
 			destroyPending();
 		}
 
