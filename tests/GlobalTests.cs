@@ -100,6 +100,12 @@ namespace Tests
 		[Fact]
 		public void soundPlaysAtMostFiveEffectsAtOnceNotesAndMusicGatedByTheSettings()
 		{
+			Engine.reset();
+			PlayerPrefs.folder = System.IO.Directory.CreateTempSubdirectory("prefs").FullName;
+			Host.Scenes.launch();
+			controller.playSoundEffect(SoundEffect.thud);
+			Assert.Equal(new[] { "thud" }, playing("SoundEffectPlayer"));
+
 			Harness.launchAtStart();
 			Engine.runFor(1f);
 			foreach (SoundEffect e in new[] { SoundEffect.levelComplete, SoundEffect.salvage, SoundEffect.undo, SoundEffect.menu, SoundEffect.slide, SoundEffect.cardSwoosh })

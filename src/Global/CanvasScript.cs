@@ -149,9 +149,9 @@ namespace Global {
 			notification.GetComponent<RectTransform> ().DOAnchorPosY ( offsetUp ? -6f : 6f, 0.15f, false).SetDelay(2);
 			notification.GetComponent<Image> ().DOFade( 0f, 0.15f).SetDelay(2);
 
-			// Destroys the banner at 2.1 s, which is before the 0.15 s fade-out that starts at 2 s
-			// has finished.
-			DOVirtual.DelayedCall (2.1f , () => {
+			// Destroys the banner at 2.15 s, once the 0.15 s fade-out that starts at 2 s has
+			// finished.
+			DOVirtual.DelayedCall (2.15f , () => {
 				Destroy (notification);
 			});
 		}
@@ -178,7 +178,7 @@ namespace Global {
 			notification.GetComponent<RectTransform> ().DOAnchorPosY ( offsetUp ? -6f : 6f, 0.15f, false).SetDelay(2);
 			notification.GetComponent<Image> ().DOFade( 0f, 0.15f).SetDelay(2);
 
-			DOVirtual.DelayedCall (2.1f , () => {
+			DOVirtual.DelayedCall (2.15f , () => {
 				Destroy (notification);
 			});
 		}

@@ -239,11 +239,11 @@ namespace Global
 		public float bestEverClearance { get { return _bestEverClearance; } }
 		/// <summary>
 		/// Pads the clearance to at least two decimals for display: 5 becomes "5.00", 5.5 becomes
-		/// "5.50", 5.25 stays as is. The split looks for a dot, so in a culture that formats with a
-		/// comma the first branch appends ".00" to the whole string.
+		/// "5.50", 5.25 stays as is. The value is formatted with a dot in every culture, so the
+		/// split looks for a dot.
 		/// </summary>
 		public string bestEverClearanceStr { get { 
-				string str = _bestEverClearance.ToString();
+				string str = _bestEverClearance.ToString(System.Globalization.CultureInfo.InvariantCulture);
 				if (str.IndexOf(".") == -1) {
 					str += ".00";
 				} else {

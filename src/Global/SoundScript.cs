@@ -37,8 +37,8 @@ namespace Global {
         }
 
         /// <summary>
-        /// Fetched in Start rather than Awake, so any event that reaches a handler before Start has
-        /// run finds this still null.
+        /// Fetched in Awake, before the handlers are subscribed, so an event raised in another
+        /// script's Awake or Start already finds the model.
         /// </summary>
         private Model _globalModel;
         private AudioSource _soundPlayerA;
@@ -130,16 +130,12 @@ namespace Global {
             _soundPlayerE = sfx[4];
             _notePlayer = GameObject.Find("SoundNotePlayer").GetComponentInChildren<AudioSource>();
             _musicPlayer = GameObject.Find("SoundMusicPlayer").GetComponentInChildren<AudioSource>();
+            _globalModel = Model.getInstance();
 
             EventManager.getInstance ().startListening (GlobalEvent.PLAY_SOUND_NOTE, playSoundNote);
             EventManager.getInstance ().startListening (GlobalEvent.PLAY_SOUND_EFFECT, playSoundEffect);
             EventManager.getInstance ().startListening (GlobalEvent.PLAY_SOUND_MUSIC, playSoundMusic);
             EventManager.getInstance ().startListening (GlobalEvent.STOP_SOUND_ALL_MUSIC, stopSoundAllMusic);
-        }
-
-        void Start()
-        {
-            _globalModel = Model.getInstance();
         }
 
         private void playSoundNote (System.Object data, System.Object data2)

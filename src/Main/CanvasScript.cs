@@ -90,11 +90,11 @@ namespace Main
 			// Clearance rating is tiles removed per stock card used, e.g. 30 removed with 24 used
 			// gives 1.25. Zero cards used gives infinity, not an exception.
 			float clearRating = (float)_globalModel.currentGrid.getCurrentLevel().tableauLength / (float)_model.stockCardsUsed; 
-			// Rounds to two places, e.g. 1.333 becomes 1.33.
-			clearRating = Mathf.RoundToInt(clearRating * 100f) / 100f; // 2 decimal places
-			string ratingStr = clearRating.ToString();
+			// Rounds to two places, e.g. 1.333 becomes 1.33; infinity stays infinity.
+			clearRating = Mathf.Round(clearRating * 100f) / 100f; // 2 decimal places
+			string ratingStr = clearRating.ToString(System.Globalization.CultureInfo.InvariantCulture);
 			// Pads the text to two decimals, e.g. "2" becomes "2.00" and "1.5" becomes "1.50".
-			// This looks for "." only, so a culture with a decimal comma gets ".00" added.
+			// The text is formatted with a dot in every culture, so this looks for "." only.
 			if(ratingStr.IndexOf(".") == -1)
 			{
 				ratingStr += ".00";	

@@ -191,9 +191,9 @@ namespace Main {
 
             // Tableau size divided by stock cards used, rounded to two decimals: 28 cards over 12
             // draws gives 2.33. If no stock card was used, the float division yields Infinity,
-            // which beats any stored best.
+            // which the float rounding keeps, so it beats any stored best.
             float clearance = _globalModel.currentGrid.getCurrentLevel().tableauLength / (float)_model.stockCardsUsed;
-            clearance = Mathf.RoundToInt(clearance * 100f) / 100f;
+            clearance = Mathf.Round(clearance * 100f) / 100f;
             if (clearance > _globalModel.bestEverClearance) {
                 _globalModel.bestEverClearanceUpdate(clearance);
             }
@@ -488,7 +488,7 @@ namespace Main {
 
         /// <summary>
         /// Pushes the current card back onto the front of the deck so the next draw returns it,
-        /// restores the previous card and refunds one stock card. Undo has to be unavailable unless
+        /// restores the previous card and refunds one stock card, no longer counted as used. Undo has to be unavailable unless
         /// undoCardStr is set, or the active card becomes null.
         /// </summary>
         private void doUndo(int cost) {
@@ -497,6 +497,7 @@ namespace Main {
             _model.activeCardActualStr = _model.undoCardStr;
             _model.undoCardStr = null;
             _globalModel.stockCardsRemaining++;
+            _model.stockCardsUsed--;
 
             _globalController.playSoundEffect(Global.SoundScript.SoundEffect.undo);
             EventManager.getInstance().triggerEvent(MainEvent.FLASH_ACTIVE_CARD);

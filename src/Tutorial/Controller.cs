@@ -250,11 +250,12 @@ namespace Tutorial
             {
                 stopAllPulsing();
                 _step++;
-                animateToActive(_card08, _step);
-
                 // The combo count restarts here because this move is the first one counting
                 // downwards, so its sound note begins a fresh run.
                 _comboCounter=0;
+                animateToActive(_card08, _step);
+
+                _comboCounter++;
             }
         }
 
