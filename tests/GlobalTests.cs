@@ -100,9 +100,7 @@ namespace Tests
 		[Fact]
 		public void soundPlaysAtMostFiveEffectsAtOnceNotesAndMusicGatedByTheSettings()
 		{
-			Engine.reset();
-			PlayerPrefs.folder = System.IO.Directory.CreateTempSubdirectory("prefs").FullName;
-			Host.Scenes.launch();
+			Harness.launch(settle: false);
 			controller.playSoundEffect(SoundEffect.thud);
 			Assert.Equal(new[] { "thud" }, playing("SoundEffectPlayer"));
 

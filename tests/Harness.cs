@@ -22,8 +22,11 @@ namespace Tests
 			Application.logMessageReceived += (message, stackTrace, type) => { logs.Add(message); if (type == LogType.Exception) exceptions.Add(message + stackTrace); };
 		}
 
-		/// <summary>A fresh player: no objects, no time, the given prefs folder (a new one by default).</summary>
-		public static void launch(string folder = null, int seed = 1)
+		/// <summary>
+		/// A fresh player: no objects, no time, the given prefs folder (a new one by default); with
+		/// settle false, no frame has run yet.
+		/// </summary>
+		public static void launch(string folder = null, int seed = 1, bool settle = true)
 		{
 			Engine.reset();
 			exceptions.Clear();
@@ -34,7 +37,7 @@ namespace Tests
 			PlayerPrefs.folder = prefsFolder;
 			UnityEngine.Random.InitState(seed);
 			Scenes.launch();
-			Engine.settle();
+			if (settle) Engine.settle();
 		}
 
 		/// <summary>Runs typed commands as the host does and returns what they print.</summary>

@@ -488,8 +488,8 @@ namespace Main {
 
         /// <summary>
         /// Pushes the current card back onto the front of the deck so the next draw returns it,
-        /// restores the previous card and refunds one stock card, no longer counted as used. Undo has to be unavailable unless
-        /// undoCardStr is set, or the active card becomes null.
+        /// restores the previous card and refunds one stock card, no longer counted as used. Undo
+        /// has to be unavailable unless undoCardStr is set, or the active card becomes null.
         /// </summary>
         private void doUndo(int cost) {
             _globalController.sendCustomEvent("Undo", new Dictionary<string, object> { { "cost", cost } });
