@@ -129,7 +129,7 @@ namespace Global {
 			// canvas (anchors 0.89 to 0.93), false puts it near the bottom (0.265 to 0.305).
 			bool offsetUp = (bool) data2;
 
-			GameObject notification = (GameObject)Instantiate (_notificationSource);
+			GameObject notification = Instantiate (_notificationSource);
 			notification.transform.SetParent( GameObject.Find("AlertCanvas").transform, false);
 			notification.GetComponentInChildren<Text> ().text = messageText;
 
@@ -164,7 +164,7 @@ namespace Global {
 			string messageText = (string) data;
 			bool offsetUp = (bool) data2;
 
-			GameObject notification = (GameObject)Instantiate (_notificationRedSource);
+			GameObject notification = Instantiate (_notificationRedSource);
 			notification.transform.SetParent( GameObject.Find("AlertCanvas").transform, false);
 			notification.GetComponentInChildren<Text> ().text = messageText;
 

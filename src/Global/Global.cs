@@ -208,7 +208,7 @@ namespace Global
 		private int _playingTimeAtStartUp = 0;
 		private int _sessionCount = 0;
 		private int _bestEverStreak = 0;
-		private float _bestEverClearance = (float)0;
+		private float _bestEverClearance = 0f;
 		private int _hasSeenSalvageExplanation = 0;
 		private bool _godMode = false;
 		private bool _showDebugTools = false;
@@ -247,7 +247,7 @@ namespace Global
 				if (str.IndexOf(".") == -1) {
 					str += ".00";
 				} else {
-					string[] parts = str.Split(".".ToCharArray()[0]);
+					string[] parts = str.Split('.');
 					if (parts[1].Length == 1) {
 						str += "0";
 					}

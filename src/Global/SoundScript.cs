@@ -145,8 +145,7 @@ namespace Global {
                 // The payload must be a boxed int, or the cast throws. It indexes _notes directly,
                 // so valid values are 0 to 10, and only 0 to 4 have a clip loaded.
                 int note = (int) data;
-                int noteToUse = note;
-                _notePlayer.clip = _notes[noteToUse];
+                _notePlayer.clip = _notes[note];
                 _notePlayer.Play ();
             }
         }

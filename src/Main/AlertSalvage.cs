@@ -37,18 +37,17 @@ namespace Main {
 		//called by other cien class
 		public void setProps(CallbackDelegate callback) {
 			_callbackFct = callback;//used by 1 function below
-			string message = string.Empty;
 		
 			((Text)gameObject.transform.Find("VideoText").GetComponent("Text")).text = "+" + 5 + " Cards";
 			// Checked only when props are set; an ad that becomes ready later leaves the button
 			// disabled.
 			if (!Advertisement.IsReady("rewardedVideo")) {//disable the video button when no rewarded video is ready
-				((Button)gameObject.transform.Find("VideoButton").gameObject.GetComponentInChildren<Button>()).interactable = false;
+				gameObject.transform.Find("VideoButton").gameObject.GetComponentInChildren<Button>().interactable = false;
 				Color c = gameObject.transform.Find("VideoText").GetComponent<Text>().color;
 				// Dims the label to match the disabled button.
 				c.a = 0.6f;
 				gameObject.transform.Find("VideoText").GetComponent<Text>().color = c;
-				((Text)gameObject.transform.Find("VideoButton").gameObject.GetComponentInChildren<Text>()).text = "Unavailable";
+				gameObject.transform.Find("VideoButton").gameObject.GetComponentInChildren<Text>().text = "Unavailable";
 			}
 		} //EO setProps	
 		

@@ -99,7 +99,7 @@ namespace Main
 			{
 				ratingStr += ".00";	
 			}
-			else if(ratingStr.Split(char.Parse("."))[1].Length == 1)
+			else if(ratingStr.Split('.')[1].Length == 1)
 			{
 				ratingStr += "0";	
 			}
@@ -117,7 +117,7 @@ namespace Main
 			{
 				smallText += " <size=22><color=green>*New Record!*</color></size>";
 			}
-			smallText += "\nClearance Rating: " + ratingStr + "";
+			smallText += "\nClearance Rating: " + ratingStr;
 			if(clearRating == _globalModel.bestEverClearance)
 			{
 				smallText += " <size=22><color=green>*New Record!*</color></size>";
@@ -126,21 +126,21 @@ namespace Main
 
 			// Only the latest alert is kept in _slide; an earlier one still open is no longer
 			// tracked by clearUp.
-			_slide = Instantiate(_levelCompleteAlertSource, Vector3.zero, Quaternion.identity) as GameObject;
+			_slide = Instantiate(_levelCompleteAlertSource, Vector3.zero, Quaternion.identity);
 			_slide.transform.SetParent(GameObject.Find("AlertCanvas").transform, false);
 			_slide.GetComponent<AlertLevelComplete>().setProps(mainText, highText, regularText, smallText, Controller.getInstance().levelOKButtonClick);
 		}
 
 		private void showSalvage(object data)
 		{
-			_slide = Instantiate(_salvageAlertSource, Vector3.zero, Quaternion.identity) as GameObject;
+			_slide = Instantiate(_salvageAlertSource, Vector3.zero, Quaternion.identity);
 			_slide.transform.SetParent(GameObject.Find("AlertCanvas").transform, false);
 			_slide.GetComponent<AlertSalvage>().setProps(Controller.getInstance().salvageAlertResult);
 		}
 
 		private void showRestart(object data)
 		{
-			_slide = Instantiate(_restartAlertSource, Vector3.zero, Quaternion.identity) as GameObject;
+			_slide = Instantiate(_restartAlertSource, Vector3.zero, Quaternion.identity);
 			_slide.transform.SetParent(GameObject.Find("AlertCanvas").transform, false);
 			_slide.GetComponent<AlertRestart>().setProps(Controller.getInstance().restartAlertResult);
 		}
@@ -202,10 +202,9 @@ namespace Main
 
 		private void flashRemaining(object data)
 		{
-			Color baseCol = _remainingText.color;
 			// Ends the flash by redrawing the counter, which restores its full colour after the
 			// odd number of fades.
-			ShortcutExtensions46.DOFade(_remainingText, 0, 0.05f).SetLoops(15, LoopType.Yoyo).OnComplete(delegate () { updateRemaining(data); });	
+			_remainingText.DOFade(0, 0.05f).SetLoops(15, LoopType.Yoyo).OnComplete(delegate () { updateRemaining(data); });	
 		}
 
 		private void updateButtons(object data)

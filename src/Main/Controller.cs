@@ -345,8 +345,7 @@ namespace Main {
 
             // Only the most recent stock draw can be undone; any earlier undo target is replaced.
             _model.undoCardStr = _model.activeCardActualStr;
-            String nextCard = getNextCardStr();
-            _model.activeCardActualStr = nextCard;
+            _model.activeCardActualStr = getNextCardStr();
 
             _globalController.playSoundEffect(Global.SoundScript.SoundEffect.cardSwoosh);
 

@@ -200,10 +200,8 @@ namespace Main
 			// they would stay in the scene untracked.
 			if (_cardSpriteRefs != null)
 			{
-				CardSprite curCardSprite;
-				foreach (CardSprite curCardSprite2 in _cardSpriteRefs)
+				foreach (CardSprite curCardSprite in _cardSpriteRefs)
 				{
-					curCardSprite = curCardSprite2 as CardSprite;
 					if (curCardSprite != null)
 					{
 						Destroy(curCardSprite.gameObject);
@@ -234,7 +232,7 @@ namespace Main
 			// Depth is spread by three sort orders per z layer, so a card's own layers fit between
 			// the stacks.
 			tile.GetComponent<CardSprite>().setProps(_controller, card, card.zPos * 3);
-			_cardSpriteRefs[card.xPos,card.yPos] = tile.GetComponent<CardSprite>() as CardSprite;
+			_cardSpriteRefs[card.xPos,card.yPos] = tile.GetComponent<CardSprite>();
 
 		}
 
@@ -524,7 +522,7 @@ namespace Main
 		private GameObject createCardSpriteGameObject(Transform container = null)
 		{
 			//instantiate a card at position (0,0,0) and zero rotation.
-			GameObject tile = Instantiate(_cardSource, Vector3.zero, Quaternion.identity, container) as GameObject;
+			GameObject tile = Instantiate(_cardSource, Vector3.zero, Quaternion.identity, container);
 			// Every created card starts at the model's card width. Callers may resize it after
 			// that.
 			DisplayUtil.setSpriteWidth(tile, _model.cardWidthSize);
@@ -558,7 +556,7 @@ namespace Main
 					break;
 			}
 
-			GameObject burst = Instantiate(burstSource, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject burst = Instantiate(burstSource, Vector3.zero, Quaternion.identity);
 			burst.transform.localScale = cardSprite.transform.localScale;
 			burst.transform.position = spritePos;
 			// BurstType value 0 stays at the card's own sort order. Every other type draws above

@@ -42,7 +42,7 @@ namespace Start
 		/// </summary>
 		private void showStart(System.Object data)
 		{
-			_slide = Instantiate(_startWorldAlertSource, Vector3.zero, Quaternion.identity) as GameObject;
+			_slide = Instantiate(_startWorldAlertSource, Vector3.zero, Quaternion.identity);
 			_slide.transform.SetParent(GameObject.Find("AlertCanvas").transform, false);
 			_slide.GetComponent<AlertStart>().setProps(_globalModel.currentGrid.getCurrentLevel(), Controller.getInstance().startAlertCallback, 
 				_globalModel.currentGrid.currentLevelNum + 1);
