@@ -92,11 +92,11 @@ namespace Global {
 			clearUp ();
 
 			// data must be a boxed bool. A null or any other type makes the unboxing throw.
-			bool artCollectionAvailable = (bool) data;
+			bool inGame = (bool) data;
 
 			_slide = Instantiate ( _menuAlertSource, Vector3.zero , Quaternion.identity);
 			_slide.transform.SetParent( GameObject.Find("AlertCanvas").transform, false);
-			_slide.GetComponent<AlertMenu>().setProps( Controller.getInstance().menuAlertCallback, artCollectionAvailable);
+			_slide.GetComponent<AlertMenu>().setProps( Controller.getInstance().menuAlertCallback, inGame);
 		}
 
 		void showRateMeSetup (object data, object data2) {

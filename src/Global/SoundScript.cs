@@ -225,8 +225,8 @@ namespace Global {
         }
 
         /// <summary>
-        /// Maps an effect to its loaded clip. Effects without a case here, such as menu-independent
-        /// entries not listed, fall through and return null, which the caller treats as silent.
+        /// Maps an effect to its loaded clip. An effect without a case here falls through and
+        /// returns null, which the caller treats as silent.
         /// </summary>
         private AudioClip getClip (SoundEffect soundEffect)
         {

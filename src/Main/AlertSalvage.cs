@@ -38,7 +38,7 @@ namespace Main {
 		public void setProps(CallbackDelegate callback) {
 			_callbackFct = callback;//used by 1 function below
 		
-			((Text)gameObject.transform.Find("VideoText").GetComponent("Text")).text = "+" + 5 + " Cards";
+			((Text)gameObject.transform.Find("VideoText").GetComponent("Text")).text = "+" + Global.Params.VIDEO_SALVAGE_CARDS + " Cards";
 			// Checked only when props are set; an ad that becomes ready later leaves the button
 			// disabled.
 			if (!Advertisement.IsReady("rewardedVideo")) {//disable the video button when no rewarded video is ready

@@ -44,13 +44,13 @@ namespace Main
 		}
 
 		/// <summary>
-		/// The coin button is enabled only when coins is above zero; its label always reads "1
-		/// Coin".
+		/// The coin button is enabled only when coins is above zero; its label shows UNDO_COST:
+		/// "1 Coin".
 		/// </summary>
 		public void setProps(CallbackDelegate callback, bool hasWatchedVideo, int coins)
 		{
 			_callbackFct = callback;	
-			this.gameObject.transform.Find("UndoCoinsButton").GetComponentInChildren<Text>().text = (1) + " Coin";
+			this.gameObject.transform.Find("UndoCoinsButton").GetComponentInChildren<Text>().text = Global.Params.UNDO_COST + " Coin";
 			this.gameObject.transform.Find("UndoCoinsButton").GetComponent<Button>().interactable = coins > 0;
 
 			// The video option is greyed when no rewarded ad is ready or one was already watched,

@@ -14,7 +14,7 @@ namespace Main {
         private Global.Controller _globalController;
         private Model _model;
         private bool _specialAnimsInProgress;
-        private bool _isInititalSequence;
+        private bool _isInitialSequence;
 
         public Controller() {
 
@@ -301,7 +301,7 @@ namespace Main {
         }
 
         private void allClear() {
-            _isInititalSequence = false;
+            _isInitialSequence = false;
             setLock(false);
         }
 
@@ -408,7 +408,7 @@ namespace Main {
         }
 
         /// <summary>
-        /// extraCards is ignored; a completed video always grants five cards.
+        /// extraCards is ignored; a completed video always grants VIDEO_SALVAGE_CARDS (five).
         /// </summary>
         public void salvageAlertResult(Main.AlertSalvage.CallbackType callbackType, int extraCards)
         {
@@ -441,7 +441,7 @@ namespace Main {
             {
                 Debug.Log("Video completed - Offer a reward to the player");
                 _globalModel.incrementVideoCount();
-                doSalvage(5, 0);
+                doSalvage(Global.Params.VIDEO_SALVAGE_CARDS, 0);
             }
             else if (result == UnityEngine.Advertisements.ShowResult.Skipped)
             {

@@ -507,9 +507,9 @@ namespace Main
 		******************************************/
 		private void shakeCamera(System.Object data)
 		{
-			int add = (int)data;
+			int strength = (int)data;
 			// Data must be a boxed int, because the cast throws otherwise.
-			_shakeAmount = 0.003f * add;
+			_shakeAmount = 0.003f * strength;
 			_shakeDuration = 0.5f;
 		}
 

@@ -30,8 +30,8 @@ namespace Start
 			
 			if (_globalModel.showDebugTools)
 			{
-				GameObject _debugTools = GameObject.Find("DebugTools");
-				_debugTools.transform.GetComponent<RectTransform>().DOAnchorPosX(300f, 0.1f);
+				GameObject debugTools = GameObject.Find("DebugTools");
+				debugTools.transform.GetComponent<RectTransform>().DOAnchorPosX(300f, 0.1f);
 			}
 			
 		}

@@ -294,16 +294,16 @@ namespace Tutorial
 
             // Time scales with the on-screen distance to the face-up pile; e.g. a helper result of
             // 0.4 gives 0.3 + 0.4 * 0.5 = 0.5 seconds.
-            float _animTime = DisplayUtil.getTimeReqdRelativeToScreen(animCard.transform.position, _activeCard.transform.position, 6);
+            float animTime = DisplayUtil.getTimeReqdRelativeToScreen(animCard.transform.position, _activeCard.transform.position, 6);
 
-            _animTime = 0.3f + (_animTime * 0.5f);
+            animTime = 0.3f + (animTime * 0.5f);
 
             animCard.transform.localScale *= 1.7f;
             // The scale pop runs up and back (two yoyo loops) in just under half the move time
             // each, so it settles before the move ends.
-            animCard.transform.DOScale(animCard.transform.localScale * 1.3f, _animTime * 0.49f).SetLoops(2, LoopType.Yoyo).SetEase(Ease.OutQuart);
+            animCard.transform.DOScale(animCard.transform.localScale * 1.3f, animTime * 0.49f).SetLoops(2, LoopType.Yoyo).SetEase(Ease.OutQuart);
 
-            animCard.transform.DOMove(_activeCard.transform.position, _animTime).OnComplete(() =>
+            animCard.transform.DOMove(_activeCard.transform.position, animTime).OnComplete(() =>
             {
                 // The face-up pile takes on the moved card's sprite, and the flying card is then
                 // destroyed, so only one face-up card is ever shown.
@@ -353,9 +353,9 @@ namespace Tutorial
         {
             _stockPile.transform.SetSiblingIndex(_depthIndex++);
 
-            float _animTime = 0.5f;
+            float animTime = 0.5f;
 
-            _stockPile.transform.DOMove(_activeCard.transform.position, _animTime).OnComplete(() =>
+            _stockPile.transform.DOMove(_activeCard.transform.position, animTime).OnComplete(() =>
             {
                 // The stock card lands as the new face-up card, shown with the same sprite it
                 // flipped to in flight.
@@ -366,7 +366,7 @@ namespace Tutorial
                 Destroy(_stockPile);
             }).SetEase(Ease.OutBack);
 
-            _stockPile.transform.DOLocalRotate(new Vector3(0, 180, 0), _animTime - 0.01f).OnUpdate(() =>
+            _stockPile.transform.DOLocalRotate(new Vector3(0, 180, 0), animTime - 0.01f).OnUpdate(() =>
             {
                 // Partway through the 180-degree turn the card is shown face up and mirrored on X,
                 // so the face does not read backwards.
