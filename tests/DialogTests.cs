@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Job 18: the dialogs that no code of this part opens, through setProps and their buttons.</summary>
+	/// <summary>The dialogs that nothing in the game opens, through setProps and their buttons.</summary>
 	public class DialogTests
 	{
 		private readonly List<string> _results = new List<string>();

@@ -9,7 +9,7 @@ using static Global.SoundScript;
 
 namespace Tests
 {
-	/// <summary>Jobs 14 to 17: the menu, settings, sound, alerts and notifications.</summary>
+	/// <summary>The menu, settings, sound, alerts and notifications.</summary>
 	public class GlobalTests
 	{
 		private static string scene { get { return SceneManager.GetActiveScene().name; } }

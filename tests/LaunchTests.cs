@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Jobs 1 to 5 and 13: launch, the start screen, swipes, a level's start alert, debug tools, the tutorial.</summary>
+	/// <summary>Launch, the start screen, swipes, a level's start alert, debug tools, the tutorial.</summary>
 	public class LaunchTests
 	{
 		private static string scene { get { return SceneManager.GetActiveScene().name; } }

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Jobs 6 to 12: a level from its set-up to its end.</summary>
+	/// <summary>A level from its set-up to its end.</summary>
 	public class PlayTests
 	{
 		private static Main.Model model { get { return Main.Model.getInstance(); } }

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Job 19: the rules the jobs rest on.</summary>
+	/// <summary>The rules that play rests on.</summary>
 	public class RuleTests
 	{
 		[Fact]
