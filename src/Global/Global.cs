@@ -739,8 +739,8 @@ namespace Global
 			System.DateTime.TryParse(rewardCycleStartDate, out stored);
 			
 			System.TimeSpan calc = System.DateTime.Now - stored;
-			double days = calc.TotalMinutes;
-			return Mathf.FloorToInt((float)days / MINUTES_PER_DAY);
+			double minutes = calc.TotalMinutes;
+			return Mathf.FloorToInt((float)minutes / MINUTES_PER_DAY);
 		}
 		
 		public static string[] getRewardDates(string rewardCycleStartDate)
